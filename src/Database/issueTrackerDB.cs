@@ -2,7 +2,7 @@ using System;
 using System.Security.Cryptography;
 using NHibernate.Util;
 using NHibernate.Cfg;
-using NHibernate.Expression;
+using NHibernate.Criterion;
 using NHibernate;
 using NHibernate.Dialect;
 
@@ -10,7 +10,7 @@ using Castle.Facilities.NHibernateIntegration;
 using System.Collections;
 using Weltara.IssueTracker.Domain;
 
-namespace Weltara.IssueTracker.Database
+namespace Weltara.IssueTracker
 {
 	/// <summary>
 	/// Every method runs against the single NHibernate session this instance holds. Each write

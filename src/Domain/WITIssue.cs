@@ -1,5 +1,4 @@
 using Cuyahoga.Core.Domain;
-using Weltara.IssueTracker.Database;
 using Weltara.Core;
 
 namespace Weltara.IssueTracker.Domain

@@ -11,11 +11,8 @@ namespace Weltara.IssueTracker.Web
     using System.Web.UI.WebControls;
     using System.Web.UI.WebControls.WebParts;
 
-    using Cuyahoga.Core.DataAccess;
     using Cuyahoga.Core.Domain;
     using Cuyahoga.Core.Service;
-    using Cuyahoga.Core.Util;
-    using Cuyahoga.Web.Components;
     using Cuyahoga.Web.UI;
     using Cuyahoga.Web.Util;
     using System.Collections;

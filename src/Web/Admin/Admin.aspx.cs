@@ -10,7 +10,7 @@ using Weltara.IssueTracker.Domain;
 using System.Data.Common;
 
 using NHibernate;
-using NHibernate.Expression;
+using NHibernate.Criterion;
 
 namespace Weltara.IssueTracker.Web.Admin
     {
