@@ -75,7 +75,8 @@ namespace Weltara.IssueTracker
 		public IList GetPriorityForIssue(int issueID)
 		{
 			ICriteria criteria = GetNHSession().CreateCriteria(typeof(WITIssueAttribute));
-			criteria.Add(Expression.Eq("IssueID", issueID.ToString() ));
+			criteria.Add(Expression.Eq("IssueID", issueID ));
+			criteria.CreateAlias("Attribute", "Attribute");
 			criteria.Add(Expression.Eq("Attribute.AttributeType", "PRIORITY") );
 			return criteria.List();
 		}
@@ -83,7 +84,7 @@ namespace Weltara.IssueTracker
 		public IList GetStatusForIssue(int issueID)
 		{
 			ICriteria criteria = GetNHSession().CreateCriteria(typeof(WITIssueAttribute));
-			criteria.Add(Expression.Eq("IssueID", issueID.ToString() ));
+			criteria.Add(Expression.Eq("IssueID", issueID ));
 			return criteria.List();
 		}
 
@@ -169,7 +170,7 @@ namespace Weltara.IssueTracker
 		public IList GetIssuesAssignedTo(int userID)
 		{
 			ICriteria criteria = GetNHSession().CreateCriteria(typeof(WITIssue));
-			criteria.Add( Expression.Eq("AssignedToID", userID.ToString()) );
+			criteria.Add( Expression.Eq("AssignedToID", userID ) );
 			return criteria.List();
 		}
 
@@ -189,7 +190,7 @@ namespace Weltara.IssueTracker
 		public IList GetIssuesInProjectClosedWithin(int projectID, int daysAgo )
 		{
 			ICriteria criteria = GetNHSession().CreateCriteria(typeof(WITIssue));
-			criteria.Add(Expression.Eq("ProjectID", projectID.ToString()));
+			criteria.Add(Expression.Eq("ProjectID", projectID ));
 			if(daysAgo >= 0)
 			{
 				// For example, daysAgo 21 keeps rows whose CompletedDate is at or after now minus
@@ -208,7 +209,7 @@ namespace Weltara.IssueTracker
 		public IList GetOpenIssuesInProject(int projectID )
 		{
 			ICriteria criteria = GetNHSession().CreateCriteria(typeof(WITIssue));
-			criteria.Add(Expression.Eq("ProjectID", projectID.ToString()));
+			criteria.Add(Expression.Eq("ProjectID", projectID ));
 			criteria.Add( Expression.Eq("Closed", false));
 			criteria.AddOrder( Order.Desc("CompletedDate") );
 			criteria.AddOrder( Order.Desc("CreatedDate") );
@@ -316,7 +317,7 @@ namespace Weltara.IssueTracker
 			criteria.Add(Expression.Eq("Application", "Weltara-IssueTracker") );
 			criteria.Add(Expression.Eq("AttributeType", "VERSION") );
 			criteria.Add(Expression.Eq("Active", true));
-			criteria.Add(Expression.Eq("ForumID", projID.ToString() ));
+			criteria.Add(Expression.Eq("ForumID", projID ));
 			criteria.AddOrder( Order.Desc("Ordering"));
 			return criteria.List();
 		}
@@ -356,7 +357,7 @@ namespace Weltara.IssueTracker
 			ICriteria criteria = GetNHSession().CreateCriteria(typeof(ITAttribute));
 			criteria.Add(Expression.Eq("Application", "Weltara-IssueTracker") );
 			criteria.Add(Expression.Eq("AttributeType", "VERSION") );
-			criteria.Add(Expression.Eq("ForumID", projectID.ToString() ));
+			criteria.Add(Expression.Eq("ForumID", projectID ));
 			criteria.Add(Expression.Eq("Active", true));
 			criteria.AddOrder( Order.Asc("Active"));
 			criteria.AddOrder( Order.Asc("Ordering"));
@@ -374,7 +375,7 @@ namespace Weltara.IssueTracker
 			ICriteria criteria = GetNHSession().CreateCriteria(typeof(ITAttribute));
 			criteria.Add(Expression.Eq("Application", "Weltara-IssueTracker") );
 			criteria.Add(Expression.Eq("AttributeType", "VERSION") );
-			criteria.Add(Expression.Eq("ForumID", projectID.ToString() ));
+			criteria.Add(Expression.Eq("ForumID", projectID ));
 			// Lists inactive and active versions together, with Active as the first sort key.
 			criteria.AddOrder( Order.Asc("Active"));
 			criteria.AddOrder( Order.Asc("Ordering"));
@@ -387,7 +388,7 @@ namespace Weltara.IssueTracker
 		public IList GetAllFilesInProject(int projectID)
 		{
 			ICriteria criteria = GetNHSession().CreateCriteria(typeof(WITFile));
-			criteria.Add(Expression.Eq("ProjectID", projectID.ToString()));
+			criteria.Add(Expression.Eq("ProjectID", projectID ));
 			return criteria.List();
 		}
 
