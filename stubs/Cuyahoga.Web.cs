@@ -164,8 +164,8 @@ namespace Cuyahoga.Web
 			{
 				if (user.UserName == UserName.Text)
 				{
-					FormsAuthentication.RedirectFromLoginPage(user.Id.ToString(), false);
-					return;
+					FormsAuthentication.SetAuthCookie(user.Id.ToString(), false);
+					Response.Redirect(Request.QueryString["ReturnUrl"] ?? "~/");
 				}
 			}
 			Message.Text = "No such user.";

@@ -45,7 +45,7 @@ namespace Weltara.IssueTracker.Tests
 
 		public static WITIssue NewIssue(IssueTrackerDB db, int projectID, string title, string status = "Open", string priority = "Normal")
 		{
-			WITIssue issue = new WITIssue { ProjectID = projectID, Title = title, Summary = title };
+			WITIssue issue = new WITIssue { ProjectID = projectID, Title = title, Summary = title, CreatedByID = 1 };
 			issue.Setting_Status = status;
 			issue.Setting_Priority = priority;
 			db.CreateIssue(issue);

@@ -123,7 +123,6 @@ namespace Weltara.IssueTracker.Web
 
                 wf_CreatedDate.Text = _issue.CreatedDate.ToString();
                 wf_Complete.Checked = _issue.Complete;
-                wf_AssignedTo.Text = _issue.AssignedTo.UserName;
                 wf_ReportedBy.Text = _issue.CreatedBy.UserName;
 
                 if ((_issue.CompletedDate < (DateTime.MaxValue).AddDays(-20)))
@@ -495,7 +494,7 @@ namespace Weltara.IssueTracker.Web
                 int _assigneeID;
                 if (Int32.TryParse(wf_AssignedTo.SelectedValue, out _assigneeID))
                 {
-                    _changes.CompareAdd("AssignedTo", _issue.AssignedTo.UserName, wf_AssignedTo.SelectedItem.Text);
+                    _changes.CompareAdd("AssignedTo", _issue.AssignedTo != null ? _issue.AssignedTo.UserName : "--", wf_AssignedTo.SelectedItem.Text);
                     _issue.AssignedToID = _assigneeID;
                 }
 
