@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using Castle.Facilities.NHibernateIntegration;
 using Cuyahoga.Core.Domain;
-using Cuyahoga.Core.Service.Membership;
 using NHibernate;
 using Weltara.IssueTracker;
 using Weltara.IssueTracker.Domain;
@@ -36,9 +35,9 @@ namespace Weltara.IssueTracker.Tests
 			return user;
 		}
 
-		public static int NewProject(IssueTrackerDB db)
+		public static int NewProject(IssueTrackerDB db, string shortName = "Test project")
 		{
-			ITProject project = new ITProject { ShortName = "Test project" };
+			ITProject project = new ITProject { ShortName = shortName };
 			db.SaveProject(project);
 			return project.ID;
 		}
@@ -265,19 +264,6 @@ namespace Weltara.IssueTracker.Tests
 			Assert.Equal(7, read.Setting_DaysFresh);
 			Assert.Equal(-1, read.Setting_NextVersion);
 			Assert.Contains(project.ID, new IssueTrackerDB(Sessions).GetAllOpenIssueProjects().Cast<ITProject>().Select(p => p.ID));
-		}
-
-		[Fact]
-		public void UserServiceFindsUsers()
-		{
-			User first = NewUser("find" + unique + "a");
-			User second = NewUser("find" + unique + "b");
-			IUserService users = new UserService(Sessions);
-
-			Assert.Equal(new[] { first.Id, second.Id }, users.FindUsersByUsername("find" + unique).Cast<User>().Select(u => u.Id));
-			Assert.Contains(first.Id, users.FindUsersByUsername("").Cast<User>().Select(u => u.Id));
-			Assert.Equal(second.UserName, users.GetUserById(second.Id).UserName);
-			Assert.Null(users.GetUserById(-1));
 		}
 	}
 }

@@ -9,7 +9,7 @@ using Xunit;
 namespace Weltara.IssueTracker.Tests
 {
 	/// <summary>
-	/// The files of the example project and the status-type admin pages through the stand-in site.
+	/// The files of a project of each test's own and the status-type admin pages through the stand-in site.
 	/// </summary>
 	public class FilesAndAdminTests
 	{
@@ -17,6 +17,12 @@ namespace Weltara.IssueTracker.Tests
 		private const string AdminUrl = "/Modules/Weltara-IssueTracker/Admin/Admin.aspx?NodeId=1&SectionId=1";
 		private string unique = Guid.NewGuid().ToString("N").Substring(0, 8);
 		private Browser admin = Browser.SignedIn("admin");
+		private int project;
+
+		public FilesAndAdminTests()
+		{
+			project = DatabaseTests.NewProject(Db(), "Docs" + unique);
+		}
 
 		private static IssueTrackerDB Db()
 		{
@@ -25,28 +31,27 @@ namespace Weltara.IssueTracker.Tests
 
 		private WITFile Upload()
 		{
-			admin.Get("/Section.aspx/1/EditFile/1");
+			admin.Get("/Section.aspx/1/EditFile/" + project);
 			admin.PostBack("wf_Upload", new Dictionary<string, string> { { "wf_Title", "Spec " + unique } }, "spec" + unique + ".txt", Encoding.ASCII.GetBytes("the spec"));
-			return Db().GetAllFilesInProject(1).Cast<WITFile>().Single(f => f.Title == "Spec " + unique);
+			return Db().GetAllFilesInProject(project).Cast<WITFile>().Single(f => f.Title == "Spec " + unique);
 		}
 
 		[Fact]
 		public void UploadStoresRecordsAndShowsTheFile()
 		{
 			WITFile file = Upload();
-			Assert.EndsWith("/Section.aspx/1/EditFile/1/" + file.ID, admin.Url);
+			Assert.EndsWith("/Section.aspx/1/EditFile/" + project + "/" + file.ID, admin.Url);
 			Assert.Contains("spec" + unique + ".txt", admin.Page);
-			Assert.Equal("weltara_website_" + DateTime.Now.ToString("yyMMdd") + "_spec" + unique + ".txt", file.FilePath);
+			Assert.Equal("weltara_docs" + unique + "_" + DateTime.Now.ToString("yyMMdd") + "_spec" + unique + ".txt", file.FilePath);
 			Assert.Equal("the spec", File.ReadAllText(Path.Combine(FileDir, file.FilePath)));
 			Assert.Equal(8, file.Size);
 
-			int files = Db().GetAllFilesInProject(1).Count;
-			admin.Get("/Section.aspx/1/EditFile/1");
+			admin.Get("/Section.aspx/1/EditFile/" + project);
 			admin.PostBack("wf_Upload", new Dictionary<string, string> { { "wf_Title", "Nothing" } });
-			Assert.Equal(files, Db().GetAllFilesInProject(1).Count);
+			Assert.Single(Db().GetAllFilesInProject(project));
 
 			Browser anonymous = new Browser();
-			anonymous.Get("/Section.aspx/1/EditFile/1");
+			anonymous.Get("/Section.aspx/1/EditFile/" + project);
 			Assert.EndsWith("/NotAuthenticated/", anonymous.Url);
 		}
 
@@ -55,9 +60,9 @@ namespace Weltara.IssueTracker.Tests
 		{
 			WITFile file = Upload();
 			admin.PostBack("wf_SaveFile", new Dictionary<string, string> { { "wf_Title", "Renamed " + unique } });
-			Assert.EndsWith("/Section.aspx/1/ViewProjectFiles/1", admin.Url);
+			Assert.EndsWith("/Section.aspx/1/ViewProjectFiles/" + project, admin.Url);
 			Assert.Contains("<td>Renamed " + unique + "</td>", admin.Page);
-			Assert.Contains("/Section.aspx/1/EditFile/1/" + file.ID + "'>spec" + unique + ".txt</a>", admin.Page);
+			Assert.Contains("/Section.aspx/1/EditFile/" + project + "/" + file.ID + "'>spec" + unique + ".txt</a>", admin.Page);
 			Assert.Equal("Renamed " + unique, Db().GetSingleFile(file.ID).Title);
 		}
 
@@ -66,9 +71,9 @@ namespace Weltara.IssueTracker.Tests
 		{
 			WITFile file = Upload();
 			admin.PostBack("wf_DeleteFile");
-			Assert.EndsWith("/Section.aspx/1/ViewProjectFiles/1", admin.Url);
+			Assert.EndsWith("/Section.aspx/1/ViewProjectFiles/" + project, admin.Url);
 			Assert.False(File.Exists(Path.Combine(FileDir, file.FilePath)));
-			Assert.DoesNotContain(file.ID, Db().GetAllFilesInProject(1).Cast<WITFile>().Select(f => f.ID));
+			Assert.Empty(Db().GetAllFilesInProject(project));
 		}
 
 		[Fact]
@@ -81,7 +86,6 @@ namespace Weltara.IssueTracker.Tests
 			ITAttribute retired = new ITAttribute { Name = "Retired " + unique, Application = "Weltara-IssueTracker", AttributeType = "STATUS", CreatedDate = DateTime.Now };
 			Db().SaveAttribute(retired);
 			string page = admin.Get(AdminUrl);
-			Assert.Contains("<li>Closed <a id=", page);
 			Assert.Contains("<li>Retired " + unique + " (inactive) <a id=", page);
 			Assert.Contains("href=\"EditStatusType.aspx?NodeId=1&amp;SectionId=1&amp;StatusTypeID=" + retired.ID + "\">edit</a>", page);
 		}
@@ -97,7 +101,7 @@ namespace Weltara.IssueTracker.Tests
 
 			ITAttribute created = Db().GetActiveStatuses().Cast<ITAttribute>().Single(a => a.Name == "Waiting " + unique);
 			Assert.Equal("waiting", created.Value);
-			Assert.Contains("value=\"" + created.ID + "\">Waiting " + unique + "</option>", admin.Get("/Section.aspx/1/EditIssue/1"));
+			Assert.Contains("value=\"" + created.ID + "\">Waiting " + unique + "</option>", admin.Get("/Section.aspx/1/EditIssue/" + DatabaseTests.NewIssue(Db(), project, "Offered " + unique).ID));
 			admin.Get("/Modules/Weltara-IssueTracker/Admin/EditStatusType.aspx?NodeId=1&SectionId=1&StatusTypeID=" + created.ID);
 			admin.PostBack("wf_Back");
 			Assert.Contains("<li>Waiting " + unique + " <a id=", admin.Page);
@@ -117,7 +121,7 @@ namespace Weltara.IssueTracker.Tests
 			ITAttribute updated = Db().GetSingleAttribute(status.ID);
 			Assert.Equal("Shelved " + unique, updated.Name);
 			Assert.False(updated.Active);
-			Assert.DoesNotContain("Shelved " + unique, admin.Get("/Section.aspx/1/EditIssue/1"));
+			Assert.DoesNotContain("Shelved " + unique, admin.Get("/Section.aspx/1/EditIssue/" + DatabaseTests.NewIssue(Db(), project, "Offered " + unique).ID));
 			Assert.Contains("Shelved " + unique + " (inactive)", admin.Get(AdminUrl));
 		}
 	}

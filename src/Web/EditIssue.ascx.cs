@@ -123,7 +123,6 @@ namespace Weltara.IssueTracker.Web
 
                 wf_CreatedDate.Text = _issue.CreatedDate.ToString();
                 wf_Complete.Checked = _issue.Complete;
-                wf_ReportedBy.Text = _issue.CreatedBy.UserName;
 
                 if ((_issue.CompletedDate < (DateTime.MaxValue).AddDays(-20)))
                 {
@@ -501,7 +500,7 @@ namespace Weltara.IssueTracker.Web
                 int _reporterID;
                 if (Int32.TryParse(wf_ReportedBy.SelectedValue, out _reporterID))
                 {
-                    _changes.CompareAdd("CreatedBy", _issue.CreatedBy.UserName, wf_ReportedBy.SelectedItem.Text);
+                    _changes.CompareAdd("CreatedBy", _issue.CreatedBy != null ? _issue.CreatedBy.UserName : "--", wf_ReportedBy.SelectedItem.Text);
                     _issue.CreatedByID = _reporterID;
                 }
 
