@@ -88,6 +88,10 @@ namespace Weltara.IssueTracker.Tests
 			Assert.Equal(-1, read.AssignedToID);
 			Assert.Null(read.AssignedTo);
 			Assert.True(read.CompletedDate >= DateTime.MaxValue.AddDays(-20));
+
+			issue.Title = "Printer fixed";
+			db.Flush();
+			Assert.Equal("Printer fixed", new IssueTrackerDB(Sessions).GetSingleIssue(issue.ID).Title);
 		}
 
 		[Fact]
@@ -193,12 +197,15 @@ namespace Weltara.IssueTracker.Tests
 			WITIssue issue = NewIssue(db, NewProject(db), "Attributed");
 			ITAttribute high = NewAttribute("PRIORITY", "high", 2);
 			ITAttribute low = NewAttribute("PRIORITY", "low", 1);
+			ITAttribute open = NewAttribute("STATUS", "open", 1);
+			db.SaveIssueAttribute(new WITIssueAttribute(issue.ID, open.ID, 1));
 
 			Assert.False(db.ReplaceSingularIssueAttribute(issue.ID, high.ID, "PRIORITY", 1));
 			Assert.True(new IssueTrackerDB(Sessions).ReplaceSingularIssueAttribute(issue.ID, low.ID, "PRIORITY", 1));
 			IssueTrackerDB reader = new IssueTrackerDB(Sessions);
 			Assert.Equal(new[] { low.ID }, reader.GetAttributesForIssue(issue.ID, "PRIORITY").Cast<WITIssueAttribute>().Select(a => a.Attribute.ID));
 			Assert.Single(reader.GetPriorityForIssue(issue.ID));
+			Assert.Equal(new[] { open.ID }, reader.GetStatusForIssue(issue.ID).Cast<WITIssueAttribute>().Select(a => a.AttributeID));
 			Assert.Equal(new[] { issue.ID }, reader.GetIssuesWithAttribute(low.ID).Cast<WITIssueAttribute>().Select(a => a.Issue.ID));
 			Assert.Empty(reader.GetIssuesWithAttribute(high.ID));
 

@@ -48,7 +48,12 @@ namespace Weltara.IssueTracker.Tests
 
 			admin.Get("/Section.aspx/1/EditFile/" + project);
 			admin.PostBack("wf_Upload", new Dictionary<string, string> { { "wf_Title", "Nothing" } });
+			admin.PostBack("wf_Upload", new Dictionary<string, string> { { "wf_Title", "Page" } }, "page" + unique + ".aspx", Encoding.ASCII.GetBytes("<% Response.Write(6 * 7); %>"));
+			Assert.Contains("Files of this type can not be uploaded", admin.Page);
 			Assert.Single(Db().GetAllFilesInProject(project));
+
+			admin.PostBack("wf_Upload", new Dictionary<string, string> { { "wf_Title", "Notes" } }, "docs\\notes" + unique + ".txt", Encoding.ASCII.GetBytes("notes"));
+			Assert.Equal("notes" + unique + ".txt", Db().GetAllFilesInProject(project).Cast<WITFile>().Single(f => f.Title == "Notes").DisplayName);
 
 			Browser anonymous = new Browser();
 			anonymous.Get("/Section.aspx/1/EditFile/" + project);

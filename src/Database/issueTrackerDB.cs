@@ -85,6 +85,8 @@ namespace Weltara.IssueTracker
 		{
 			ICriteria criteria = GetNHSession().CreateCriteria(typeof(WITIssueAttribute));
 			criteria.Add(Expression.Eq("IssueID", issueID ));
+			criteria.CreateAlias("Attribute", "Attribute");
+			criteria.Add(Expression.Eq("Attribute.AttributeType", "STATUS") );
 			return criteria.List();
 		}
 
@@ -127,7 +129,7 @@ namespace Weltara.IssueTracker
 		
 		public void DeleteIssue( int issueID)
 		{
-			WITIssue witissue = GetSingleIssue(issueID);
+			WITIssue witissue = (WITIssue)GetNHSession().Get(typeof(WITIssue), issueID);
 			if( witissue != null )
 				Delete( witissue );
 		}
@@ -539,6 +541,7 @@ namespace Weltara.IssueTracker
 		{
 			ITransaction t = GetNHSession().BeginTransaction();
 			GetNHSession().Flush();
+			t.Commit();
 		}
 
 		public  void Delete(object obj)

@@ -75,7 +75,7 @@ namespace Weltara.IssueTracker.Web
             if (_issueID < 0)
             {
                 // Find the issue ID.
-                if (_module.IssueID >= -1)
+                if (_module.IssueID >= 0)
                 {
                     _issueID = _module.IssueID;
                 }

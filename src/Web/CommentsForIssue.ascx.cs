@@ -84,10 +84,8 @@ namespace Weltara.IssueTracker.Web
             if (_issueID < 0)
             {
                 // Find the issue ID.
-                if (_module.IssueID >= -1)
+                if (_module.IssueID >= 0)
                 {
-                    // A module value of -1 passes this test, so the control stays visible with -1
-                    // as its issue ID. Only values below -1 hide it.
                     _issueID = _module.IssueID;
                 }
                 else

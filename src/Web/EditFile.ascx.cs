@@ -38,6 +38,10 @@ using System.IO;
         protected System.Web.UI.WebControls.HyperLink wf_Back;
         private int fileID = -1;
         private int projectID = -1;
+        // a client may send its own path with either separator
+        private static readonly char[] ClientPathSeparators = { '/', '\\' };
+        // the server runs files of these types when they are requested from the files folder
+        private static readonly string[] ServerExecutableExtensions = { ".aspx", ".ashx", ".asmx", ".axd", ".rem", ".soap", ".svc", ".xamlx", ".xoml", ".asp", ".cshtml", ".vbhtml" };
         #region Properties
             public string FileDir
             {
@@ -162,9 +166,9 @@ using System.IO;
 
         private string CreateDisplayName(string clientFilename)
         {
-            if (clientFilename.LastIndexOf(Path.DirectorySeparatorChar) > -1)
+            if (clientFilename.LastIndexOfAny(ClientPathSeparators) > -1)
             {
-                return clientFilename.Substring(clientFilename.LastIndexOf(Path.DirectorySeparatorChar) + 1);
+                return clientFilename.Substring(clientFilename.LastIndexOfAny(ClientPathSeparators) + 1);
             }
             else
             {
@@ -202,6 +206,12 @@ using System.IO;
                     file.Title = wf_Title.Text;
                     file.CreatedDate = DateTime.Now;
                     file.DisplayName = this.CreateDisplayName(uploadedFile.FileName);
+                    if (Array.IndexOf(ServerExecutableExtensions, Path.GetExtension(file.DisplayName.TrimEnd('.', ' ')).ToLowerInvariant()) > -1)
+                    {
+                        wf_Status.Visible = true;
+                        wf_Status.Text = "Files of this type can not be uploaded";
+                        return;
+                    }
                     file.FilePath = this.CreateServerFilename(this.CreateDisplayName(uploadedFile.FileName));
                     file.ContentType = uploadedFile.ContentType;
                     file.Size = uploadedFile.ContentLength;

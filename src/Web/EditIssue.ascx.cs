@@ -365,7 +365,7 @@ namespace Weltara.IssueTracker.Web
 
             if (_UrlReferrer.ToUpper().Contains("VIEWISSUE") || _UrlReferrer.ToUpper().Contains("EDITISSUE"))
             {
-                _justID = _UrlReferrer.Substring(_UrlReferrer.IndexOf("/", _UrlReferrer.Length - 5) + 1);
+                _justID = _UrlReferrer.TrimEnd('/').Substring(_UrlReferrer.TrimEnd('/').LastIndexOf("/") + 1);
                 _justID.Trim();
 
                 if (Int32.TryParse(_justID, out _id))
@@ -582,9 +582,9 @@ namespace Weltara.IssueTracker.Web
 
 
                 //Now Save the version attribute for this issue.  
-                if (_projID >= 0)
+                if (_issue.ProjectID >= 0)
                 {
-                    ITProject _project = _IssueTrackerDB.GetSingleProject(_projID);
+                    ITProject _project = _IssueTrackerDB.GetSingleProject(_issue.ProjectID);
 
                     if (_project.Setting_UseVersions)
                     {

@@ -56,7 +56,7 @@ namespace Weltara.IssueTracker.Web
             {
                 // get the issue to show time entries for an issue
                 // call up the issue tracker module's variable to retrieve the issue id querystring.
-                if (_module.IssueID >= -1)
+                if (_module.IssueID >= 0)
                 {
                     _issueID = _module.IssueID;
                 }

@@ -30,6 +30,7 @@ namespace Weltara.IssueTracker.Web.Admin
                 if (Request.QueryString["StatusTypeId"] != null)
                 {   statusTypeID = Int32.Parse(Request.QueryString["StatusTypeId"]); }
                 else { statusTypeID = -1; }
+                if (statusTypeID < 0 && ViewState["StatusTypeId"] != null) { statusTypeID = (int)ViewState["StatusTypeId"]; }
 
                 if (! IsPostBack)
                 {
@@ -110,6 +111,7 @@ namespace Weltara.IssueTracker.Web.Admin
                 else
                 {
                     db.SaveAttribute(attribute);                    
+                    ViewState["StatusTypeId"] = attribute.ID;
                     wf_Status.Text = "status type has been created";
                     wf_Status.Visible = true;
                 };
