@@ -12,7 +12,7 @@ namespace Weltara.IssueTracker.Domain
 
 		public string Setting_DefaultStatus
 		{
-			get { return (string)_forumSettings["defaultstatus"]; }
+			get { return _forumSettings["defaultstatus"]; }
 			set { _forumSettings["defaultstatus"] = value; }
 		}
 		public bool Setting_UseVersions

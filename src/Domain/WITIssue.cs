@@ -13,13 +13,13 @@ namespace Weltara.IssueTracker.Domain
 		public string Setting_Status
 		{
 			// Settings are kept as strings under fixed keys in issueSettings.
-			get { return (string)issueSettings["status"]; }
+			get { return issueSettings["status"]; }
 			set { issueSettings["status"] = value; }
 		}
 
 		public string Setting_Priority
 		{
-			get { return (string)issueSettings["priority"]; }
+			get { return issueSettings["priority"]; }
 			set { issueSettings["priority"] = value; }
 		}
 

@@ -169,7 +169,7 @@ namespace Weltara.IssueTracker.Web
                 {
                     ITProject _project = _IssueTrackerDB.GetSingleProject(_projID);
 
-                    ((IssueProjectNav)this.FindControl("ctrl_ProjectNav")).ProjectID = _projID;
+                    ctrl_ProjectNav.ProjectID = _projID;
 
                     if (_project.IssueID == issueID)
                     {
@@ -471,7 +471,7 @@ namespace Weltara.IssueTracker.Web
                             _name = "--";
                         }
                         _changes.CompareAdd("CompleteBy", _name, _user.UserName);
-                        _issue.CompletedByID = (int)_user.Id;
+                        _issue.CompletedByID = _user.Id;
                     }
 
                 }
@@ -536,8 +536,8 @@ namespace Weltara.IssueTracker.Web
                 //then update the it's initial description
                 WITIssueDetail _detail = (WITIssueDetail)_issue.InitialThought;
 
-                _changes.CompareAdd("DescriptionCreatedByID", _detail.CreatedByID, (int)_user.Id);
-                _detail.CreatedByID = (int)_user.Id;
+                _changes.CompareAdd("DescriptionCreatedByID", _detail.CreatedByID, _user.Id);
+                _detail.CreatedByID = _user.Id;
 
                 _changes.CompareAdd("DescriptionIPAddress", _detail.CreatedByIPAddress, Request.UserHostAddress);
                 _detail.CreatedByIPAddress = Request.UserHostAddress;
@@ -629,7 +629,7 @@ namespace Weltara.IssueTracker.Web
                 {
                     WITIssueDetail _newdetail = new WITIssueDetail();
                     _newdetail.IssueID = issueID;
-                    _newdetail.CreatedByID = (int)_user.Id;
+                    _newdetail.CreatedByID = _user.Id;
                     _newdetail.CreatedByIPAddress = Request.UserHostAddress;
                     _newdetail.CreatedDate = DateTime.Now;
                     _newdetail.Private = true;

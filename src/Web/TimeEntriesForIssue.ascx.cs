@@ -127,7 +127,7 @@ namespace Weltara.IssueTracker.Web
             int minutes = 0;
             // convert the time entry in minutes to hours
             if (Int32.TryParse(minutesText, out minutes))
-                return Convert.ToDecimal((decimal)minutes / 60).ToString("0.00");
+                return ((decimal)minutes / 60).ToString("0.00");
 
             // Text that is not an integer shows as "--" instead of throwing.
             return "--";
@@ -146,7 +146,7 @@ namespace Weltara.IssueTracker.Web
             decimal hours;
             if (Int32.TryParse(minutesText, out minutes))
                 // convert the time entry in minutes to hours
-                hours = Convert.ToDecimal((decimal)minutes / 60);
+                hours = (decimal)minutes / 60;
             else
                 hours = 0;
             // Minutes that don't parse count as 0 hours, so a valid rate gives "0.00". Only a rate
