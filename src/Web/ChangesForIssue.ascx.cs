@@ -11,7 +11,6 @@ using Weltara.Core;
 
 using Cuyahoga.Core.Domain;
 using Cuyahoga.Web.UI;
-using Cuyahoga.Web.Util;
 
 namespace Weltara.IssueTracker.Web
 {
@@ -104,8 +103,6 @@ namespace Weltara.IssueTracker.Web
             IssueTrackerDB db =
                 new IssueTrackerDB(_module.SessMgr);
 
-            User user = this.Context.User.Identity as User;
-
             // Only signed-in Cuyahoga users see the change log. Anonymous users get the login
             // message and an unbound grid.
             if (Context.User.Identity is User)
@@ -134,9 +131,6 @@ namespace Weltara.IssueTracker.Web
         /// <returns>Changed types and values.</returns>
         public string GetViewChanges(string xmlText)
         {
-            // This URL is not used when building the output below.
-            string url = UrlHelper.GetUrlFromSection(_module.Section);
-
             StringBuilder sb = new StringBuilder();
 
             Changes changes = new Changes();

@@ -115,8 +115,7 @@ namespace Weltara.IssueTracker.Web
                 new IssueTrackerDB(_module.SessMgr);
 
             // Signed-in users have an identity of the Cuyahoga User type. Anonymous visitors get
-            // some other identity type, so this gives null.
-            User user = this.Context.User.Identity as User;
+            // some other identity type.
 
             // The same type test sets both which comments are shown and whether the add-comment
             // inputs are visible. A visitor can never see private comments or the comment form.

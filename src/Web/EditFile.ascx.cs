@@ -54,8 +54,7 @@ using System.IO;
 			protected void Page_Load(object sender, EventArgs e)
 			{
                 _module = Module as IssueTrackerModule;
-                bool result = CheckModulePermissions();
-                if (!result)
+                if (!CheckModulePermissions())
                 {
                     Response.Redirect(Cuyahoga.Web.Util.UrlHelper.GetUrlFromSection(_module.Section) + "/NotAuthenticated/");
                 }
@@ -143,7 +142,6 @@ using System.IO;
         protected void wf_SaveFile_Click(Object sender, EventArgs e) 
         {
             IssueTrackerDB db = new IssueTrackerDB(_module.SessMgr);
-            User user = Context.User.Identity as User;
             WITFile file = db.GetSingleFile(fileID);
             file.Title = wf_Title.Text;
             db.Update(file);
@@ -183,15 +181,13 @@ using System.IO;
             string userID = "weltara";
             string projectname;
             string reverseddate;
-            string WITClientFilename;
             ITProject project = db.GetSingleProject(projectID);
             projectname = project.ShortName.Trim().Trim(Path.GetInvalidFileNameChars()).Trim(Path.GetInvalidPathChars()).ToLower();
             reverseddate = this.GenerateReversedDateString();
-            WITClientFilename = clientFilename;
             return userID +
                 separator + projectname +
                 separator + reverseddate +
-                separator + WITClientFilename;
+                separator + clientFilename;
         }
 
         protected void wf_Upload_Click(Object sender, EventArgs e)
@@ -217,7 +213,6 @@ using System.IO;
                     file.Size = uploadedFile.ContentLength;
                     file.CreatedByID = user.Id;
                     file.ProjectID = projectID;
-                    string fullFilePath = this.FileDir + Path.DirectorySeparatorChar + file.FilePath;
                     try
                     {
                         this.SaveFileToFS(file, uploadedFile.InputStream);

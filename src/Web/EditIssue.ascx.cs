@@ -102,7 +102,6 @@ namespace Weltara.IssueTracker.Web
         {
 
             IssueTrackerDB _IssueTrackerDB = new IssueTrackerDB(_module.SessMgr);
-            User _user = (Context.User.Identity as User);
 
 
             BindDropDowns();
@@ -299,7 +298,6 @@ namespace Weltara.IssueTracker.Web
         private void BindDropDowns()
         {
             IssueTrackerDB _IssueTrackerDB = new IssueTrackerDB(_module.SessMgr);
-            User _user = (Context.User.Identity as User);
 
             wf_Projects.DataSource = _IssueTrackerDB.GetAllOpenIssueProjects();
             wf_Projects.DataBind();
