@@ -40,10 +40,10 @@ namespace Weltara.IssueTracker
 				t.Commit();
 				return issue.ID;
 			}
-			catch (Exception it)
+			catch (Exception ex)
 			{
 				t.Rollback();
-				throw it;
+				throw ex;
 			}
 		}
 
@@ -56,10 +56,10 @@ namespace Weltara.IssueTracker
 				t.Commit();
 				return issueDetail.ID;
 			}
-			catch (Exception it)
+			catch (Exception ex)
 			{
 				t.Rollback();
-				throw it;
+				throw ex;
 			}
 		}
 
@@ -512,10 +512,10 @@ namespace Weltara.IssueTracker
 				GetNHSession().Save (obj);
 				t.Commit();
 			}
-			catch (Exception it)
+			catch (Exception ex)
 			{
 				t.Rollback();
-				throw it;
+				throw ex;
 			}
 		}
 
@@ -527,10 +527,10 @@ namespace Weltara.IssueTracker
 				GetNHSession().Update (obj);
 				t.Commit();
 			}
-			catch (Exception it)
+			catch (Exception ex)
 			{
 				t.Rollback();
-				throw it;
+				throw ex;
 			}
 		}
 
@@ -552,10 +552,10 @@ namespace Weltara.IssueTracker
 				GetNHSession().Delete (obj);
 				t.Commit();
 			}
-			catch (Exception it)
+			catch (Exception ex)
 			{
 				t.Rollback();
-				throw it;
+				throw ex;
 			}
 		}
 
