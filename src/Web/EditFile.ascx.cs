@@ -178,13 +178,13 @@ using System.IO;
         {
             IssueTrackerDB db = new IssueTrackerDB(_module.SessMgr);
             string separator = "_";
-            string userID = "weltara";
+            string prefix = "weltara";
             string projectname;
             string reverseddate;
             ITProject project = db.GetSingleProject(projectID);
             projectname = project.ShortName.Trim().Trim(Path.GetInvalidFileNameChars()).Trim(Path.GetInvalidPathChars()).ToLower();
             reverseddate = this.GenerateReversedDateString();
-            return userID +
+            return prefix +
                 separator + projectname +
                 separator + reverseddate +
                 separator + clientFilename;
